@@ -123,18 +123,17 @@ namespace UnityEngine
 
 		static void EndOfFrame()
 		{
+			string sceneName = levelToLoad;
+			levelToLoad = null;
+			if (sceneName != null)
+			{
+				destroyQueue.AddRange(roots.Where(go => !go.keep));
+			}
 			foreach (Object obj in destroyQueue.ToArray())
 			{
 				if (obj is GameObject go)
 				{
-					if (go.transform.parent == null)
-					{
-						roots.Remove(go);
-					}
-					else
-					{
-						go.transform.parent.children.Remove(go.transform);
-					}
+					go.transform.Detach();
 					MarkDestroyed(go);
 				}
 				else if (obj is Component component)
@@ -145,19 +144,8 @@ namespace UnityEngine
 			}
 			destroyQueue.Clear();
 			coroutines.RemoveAll(coroutine => coroutine.owner.destroyed);
-			if (levelToLoad != null)
+			if (sceneName != null)
 			{
-				string sceneName = levelToLoad;
-				levelToLoad = null;
-				foreach (GameObject go in roots.ToArray())
-				{
-					if (!go.keep)
-					{
-						roots.Remove(go);
-						MarkDestroyed(go);
-					}
-				}
-				coroutines.RemoveAll(coroutine => coroutine.owner.destroyed);
 				scenes[sceneName]();
 			}
 		}

@@ -285,20 +285,26 @@ namespace UnityEngine
 			get { return parentTransform; }
 			set
 			{
-				if (parentTransform == null)
-				{
-					EngineLoop.roots.Remove(gameObject);
-				}
-				else
-				{
-					parentTransform.children.Remove(this);
-				}
+				Detach();
 				Attach(value);
 				if (value == null)
 				{
 					EngineLoop.roots.Add(gameObject);
 				}
 				gameObject.Wake();
+			}
+		}
+
+		/// <summary>Takes the object out of its parent's children, or out of the scene's roots.</summary>
+		internal void Detach()
+		{
+			if (parentTransform == null)
+			{
+				EngineLoop.roots.Remove(gameObject);
+			}
+			else
+			{
+				parentTransform.children.Remove(this);
 			}
 		}
 
