@@ -18,21 +18,16 @@ namespace GooglePlayGames.BasicApi
 
 	public class PlayGamesClientConfiguration
 	{
-		internal bool savedGames;
-
 		public class Builder
 		{
-			bool savedGames;
-
 			public Builder EnableSavedGames()
 			{
-				savedGames = true;
 				return this;
 			}
 
 			public PlayGamesClientConfiguration Build()
 			{
-				return new PlayGamesClientConfiguration { savedGames = savedGames };
+				return new PlayGamesClientConfiguration();
 			}
 		}
 	}
@@ -133,15 +128,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
 		public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
 		{
-			string path = Path.Combine(Folder, metadata.Filename);
-			if (File.Exists(path))
-			{
-				completedCallback(SavedGameRequestStatus.Success, File.ReadAllBytes(path));
-			}
-			else
-			{
-				completedCallback(SavedGameRequestStatus.BadInputError, null);
-			}
+			completedCallback(SavedGameRequestStatus.Success, File.ReadAllBytes(Path.Combine(Folder, metadata.Filename)));
 		}
 	}
 }
@@ -151,7 +138,6 @@ namespace GooglePlayGames
 	public class PlayGamesPlatform : ISocialPlatform
 	{
 		static PlayGamesPlatform instance;
-		readonly PlayGamesClientConfiguration configuration;
 		readonly SavedGameClient savedGameClient = new SavedGameClient();
 		readonly LocalUser user = new LocalUser();
 
@@ -167,31 +153,21 @@ namespace GooglePlayGames
 			}
 		}
 
-		PlayGamesPlatform(PlayGamesClientConfiguration configuration)
-		{
-			this.configuration = configuration;
-		}
-
 		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
 		{
-			instance = new PlayGamesPlatform(configuration);
+			instance = new PlayGamesPlatform();
 		}
 
 		/// <summary>Makes Play Games the active Social platform.</summary>
 		public static PlayGamesPlatform Activate()
 		{
-			if (instance == null)
-			{
-				InitializeInstance(new PlayGamesClientConfiguration());
-			}
 			Social.Active = instance;
 			return instance;
 		}
 
 		public ILocalUser localUser { get { return user; } }
 
-		/// <summary>Null unless the configuration enabled saved games.</summary>
-		public SavedGameClient SavedGame { get { return configuration.savedGames ? savedGameClient : null; } }
+		public SavedGameClient SavedGame { get { return savedGameClient; } }
 
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{

@@ -33,15 +33,10 @@ namespace UnityEngine
 			EngineLoop.destroyQueue.Add(obj);
 		}
 
-		/// <summary>The root of the object survives a scene load.</summary>
+		/// <summary>The object of that root component survives a scene load.</summary>
 		public static void DontDestroyOnLoad(Object obj)
 		{
-			Transform root = obj is Component component ? component.transform : ((GameObject)obj).transform;
-			while (root.parent != null)
-			{
-				root = root.parent;
-			}
-			root.gameObject.keep = true;
+			((Component)obj).gameObject.keep = true;
 		}
 
 		/// <summary>The components of type T on active objects of the scene.</summary>
@@ -156,34 +151,19 @@ namespace UnityEngine
 
 		internal override Object Copy()
 		{
-			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-			GameObject copy = CopyTree(map, null);
-			// References inside the copied hierarchy point at the copies, as the engine does.
-			foreach (Component component in map.Values.OfType<Component>())
-			{
-				foreach (FieldInfo field in EngineLoop.Fields(component.GetType()))
-				{
-					if (field.GetValue(component) is Object target && map.TryGetValue(target, out Object mapped))
-					{
-						field.SetValue(component, mapped);
-					}
-				}
-			}
+			GameObject copy = CopyTree(null);
 			EngineLoop.roots.Add(copy);
 			copy.Wake();
 			return copy;
 		}
 
-		GameObject CopyTree(Dictionary<Object, Object> map, Transform parent)
+		GameObject CopyTree(Transform parent)
 		{
 			GameObject copy = (GameObject)MemberwiseClone();
-			copy.keep = false;
 			copy.components = new List<Component>();
-			map[this] = copy;
 			foreach (Component component in components)
 			{
 				Component componentCopy = copy.Add(component.CopyTo());
-				map[component] = componentCopy;
 				if (componentCopy is Transform copiedTransform)
 				{
 					copy.transform = copiedTransform;
@@ -193,7 +173,7 @@ namespace UnityEngine
 			copy.transform.Attach(parent);
 			foreach (Transform child in transform)
 			{
-				child.gameObject.CopyTree(map, copy.transform);
+				child.gameObject.CopyTree(copy.transform);
 			}
 			return copy;
 		}

@@ -98,11 +98,6 @@ namespace UnityEngine
 		{
 			return min + (int)(random.NextDouble() * (max - min));
 		}
-
-		public static float Range(float min, float max)
-		{
-			return min + (float)random.NextDouble() * (max - min);
-		}
 	}
 
 	public static class Screen
