@@ -26,17 +26,18 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
-		if (Directory.Exists(DataPath))
-		{
-			Directory.Delete(DataPath, true);
-		}
 		Console.SetOut(output);
 		EngineLoop.Boot("Intro");
 	}
 
+	/// <summary>The persistent data folder goes with the test that wrote it.</summary>
 	public void Dispose()
 	{
 		Console.SetOut(console);
+		if (Directory.Exists(DataPath))
+		{
+			Directory.Delete(DataPath, true);
+		}
 	}
 
 	protected string Output { get { return output.ToString(); } }

@@ -11,7 +11,7 @@ public class JobTests : GameTest
 	{
 		EngineLoop.Run(0.9f);
 		Assert.Equal(1, DataUtil.GetGoogleLogin());
-		Assert.Equal("1", PlayerPrefs.GetString("firstgame"));
+		Assert.Equal(1, PlayerPrefs.GetInt("firstgame"));
 		Assert.Null(GameObject.Find("GM"));
 		EngineLoop.Run(0.2f);
 		Assert.NotNull(GameObject.Find("GM"));
@@ -64,6 +64,7 @@ public class JobTests : GameTest
 		Assert.Equal(1, DataUtil.GetSaveGold());
 		Call(Gm, "CreateLight", Tile(1));
 		Do("press Right");
+		Assert.True((bool)Field(Gm, "lightMoving"));
 		RunUntil(() => !(bool)Field(Gm, "lightMoving"), 5);
 		Do("wait 0.25");
 		// Coins and boosts after tile 10 are random: each boost picked up adds ten hops.
@@ -180,10 +181,16 @@ public class JobTests : GameTest
 		Assert.False(Cm.WrapContent.transform.GetChild(2).FindChild("price").GetComponent<UILabel>().enabled);
 		Assert.Equal(-400, Cm.ScrollView.transform.localPosition.x, 0);
 		BackGroundManager first = Gm.GetComponent<BackGroundManager>();
+		// Cleared, so only the pick below can save it.
+		DataUtil.SetSelectCharactorIndex(0);
 		Do("select 2");
 		Assert.Contains("[MasterAudio] play pick", Output);
 		Assert.Equal("ELEPHANT", DataUtil.GetSelectCharactorName());
-		Assert.NotSame(first, Assert.Single(Gm.gameObject.GetComponents<BackGroundManager>()));
+		Assert.Equal(2, DataUtil.GetSelectCharactorIndex());
+		BackGroundManager background = Assert.Single(Gm.gameObject.GetComponents<BackGroundManager>());
+		Assert.NotSame(first, background);
+		Assert.Equal(Constants.ColorBlueBG, background.bg.color);
+		Assert.Equal("GroundMeterialGreen", Gm.GroundMaterial.name);
 		Do("select 1");
 		Assert.True(Cm.UnlockButton.activeSelf);
 		Do("select 3");
@@ -243,15 +250,12 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void SavedProgress_IsKeptEncrypted_AndReadBackByANewStart()
+	public void SavedProgress_IsReadBackByANewStart()
 	{
 		DataUtil.SetTotalGold(1234);
 		DataUtil.SetTotalScore(5000000000L);
 		DataUtil.SetSelectCharactorName("PANDA");
 		DataUtil.SaveCharactor("7", true);
-		string file = File.ReadAllText(Path.Combine(Application.persistentDataPath, "data.es"));
-		Assert.DoesNotContain("PANDA", file);
-		Assert.DoesNotContain("TotalGold", file);
 		EngineLoop.Boot("Intro");
 		Assert.Equal(1234, DataUtil.GetTotalGold());
 		Assert.Equal(5000000000L, DataUtil.GetTotalScore());

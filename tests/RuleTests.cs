@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Linq;
+using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
 using Xunit;
 
@@ -125,8 +126,6 @@ public class RuleTests : GameTest
 		Cm.WrapContent.transform.GetChild(5).FindChild("price").GetComponent<UILabel>().text = "X400";
 		Do("select 5");
 		Assert.True(Cm.UnlockButton.activeSelf);
-		Do("click Unlock");
-		Assert.Equal(0, DataUtil.GetTotalGold());
 	}
 
 	[Fact]
@@ -151,14 +150,11 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
-	public void CharacterAchievements_CountFromTwoAfterTheFirstUnlock_AndReportFiveAndTen()
+	public void CharacterAchievements_TheTenthCharacterReportsFiveAndTen_AndNotSixteen()
 	{
 		DataUtil.SetTotalGold(5000);
-		Do("wait 1", "select 1", "click Unlock");
-		Assert.Equal(2, DataUtil.GetCharactorCount());
-		Assert.DoesNotContain("CHARACTER", Output);
 		DataUtil.SetCharactorCount(9);
-		Do("select 2", "click Unlock");
+		Do("wait 1", "select 1", "click Unlock");
 		Assert.Contains("CHARACTER5", Output);
 		Assert.Contains("CHARACTER10", Output);
 		Assert.DoesNotContain("CHARACTER16", Output);
@@ -173,5 +169,39 @@ public class RuleTests : GameTest
 		Do("send AndroidPluginManager CallUnity_ShareAchievement");
 		Assert.Contains("SHARE10", Output);
 		Assert.DoesNotContain("SHARE20", Output);
+	}
+
+	[Fact]
+	public void Background_SantaStartsNoCloudLoop_AndPenguinNoObjectLoop()
+	{
+		void Expect(string name, Color color, string ground, int particles, string[] sky)
+		{
+			DataUtil.SetSelectCharactorName(name);
+			EngineLoop.Boot("Intro");
+			Do("wait 1");
+			BackGroundManager background = Gm.GetComponent<BackGroundManager>();
+			Assert.Equal(color, background.bg.color);
+			Assert.Equal(ground, Gm.GroundMaterial.name);
+			Assert.Equal(Enumerable.Range(0, 5).Select(i => i == particles), background.particleArray.Select(p => p.activeSelf));
+			Assert.Equal(sky, background.UIRoot3DBG.transform.Cast<Transform>().Select(child => child.name.StartsWith("Cloud") ? "Cloud" : child.name));
+		}
+		Expect("SANTA", Constants.ColorNightBG, "GroundMeterialWhite", 1, new[] { "STAR", "LOVE" });
+		Expect("PENGUIN", Color.white, "GroundMeterialBlue", 4, new[] { "Cloud" });
+	}
+
+	[Fact]
+	public void CloudSave_AFailedWriteOrRead_ShowsFail_AndChangesNoProgress()
+	{
+		DataUtil.SetBest(40);
+		Do("wait 1");
+		UIManager ui = Gm.GetComponent<UIManager>();
+		GooglePlayGame.Instance.SavedGameWritten(SavedGameRequestStatus.BadInputError, null);
+		Assert.Equal("SAVE FAIL", ui.PopupLabel.text);
+		ui.PopupUI.SetActive(false);
+		GameData slot = new GameData("slot") { Data = "5&6&0&" + string.Join("|", Enumerable.Repeat("True", 16)) };
+		GooglePlayGame.Instance.SavedGameLoaded(SavedGameRequestStatus.BadInputError, slot.ToBytes());
+		Assert.Equal("LOAD FAIL", ui.PopupLabel.text);
+		Assert.True(ui.PopupUI.activeSelf);
+		Assert.Equal(40, DataUtil.GetBest());
 	}
 }

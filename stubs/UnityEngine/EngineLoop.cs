@@ -285,6 +285,12 @@ namespace UnityEngine
 			values[key] = value;
 		}
 
+		public static int GetInt(string key)
+		{
+			values.TryGetValue(key, out string value);
+			return value == null ? 0 : int.Parse(value);
+		}
+
 		public static string GetString(string key)
 		{
 			values.TryGetValue(key, out string value);
