@@ -102,6 +102,11 @@ public class CharactorManager : MonoBehaviour {
 			CurrentGoldLabel.text = DataUtil.GetTotalGold().ToString()+ "("+DataUtil.GetSaveGold().ToString()+")";
 			DataUtil.SetLight(DataUtil.GetLight() + 1);
 			LightSetting();
+			// Gold went down, so a shown unlock button is decided again against the price.
+			if(UnlockButton.activeSelf)
+			{
+				SelectIndex(selectIndex);
+			}
 			UM.apm.CallAndroid_CharacterBuy("light");
 		}
 		else

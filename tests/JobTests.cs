@@ -217,8 +217,11 @@ public class JobTests : GameTest
 	public void BuySpeedBoost_TwoHundredGoldForOne_AndNoNoWhenGoldIsShort()
 	{
 		DataUtil.SetTotalGold(250);
-		Do("wait 1", "click Buy");
+		Do("wait 1", "select 1", "click Buy");
 		Assert.Equal(50, DataUtil.GetTotalGold());
+		// The 50 left no longer covers MAN's price, so the unlock button gives way.
+		Assert.False(Cm.UnlockButton.activeSelf);
+		Assert.True(Cm.NotGold.activeSelf);
 		Assert.Equal(1, DataUtil.GetLight());
 		Assert.Equal("1", Cm.CurrentLightLabel.text);
 		Assert.Contains("[Android] CallAndroid_CharacterBuy(light)", Output);
