@@ -52,11 +52,9 @@ public class DataUtil : MonoBehaviour
             // or wrongly encrypted file. Both fall through to the default below.
             if (ES2.Exists(aFilePath))
             {
-                bool result;
                 // Load's type must match the type the tag was saved with. A tag saved as another
                 // type throws here and silently gives the default.
-                result = (bool)ES2.Load<bool>(aFilePath);
-                return result;
+                return ES2.Load<bool>(aFilePath);
             }
         }
         catch (System.Exception e)
@@ -85,9 +83,7 @@ public class DataUtil : MonoBehaviour
         {
             if (ES2.Exists(aFilePath))
             {
-                int result;
-                result = (int)ES2.Load<int>(aFilePath);
-                return result;
+                return ES2.Load<int>(aFilePath);
             }
         }
         catch (System.Exception e)
@@ -113,9 +109,7 @@ public class DataUtil : MonoBehaviour
         {
             if (ES2.Exists(aFilePath))
             {
-                string result;
-                result = (string)ES2.Load<string>(aFilePath);
-                return result;
+                return ES2.Load<string>(aFilePath);
             }
         }
         catch (System.Exception e)
@@ -141,9 +135,7 @@ public class DataUtil : MonoBehaviour
 		{
 			if( ES2.Exists(aFilePath))
 			{
-				int result;
-				result = (int)ES2.Load<int>(aFilePath);
-				return result;
+				return ES2.Load<int>(aFilePath);
 			}
 		}
 		catch (System.Exception e)
@@ -171,9 +163,7 @@ public class DataUtil : MonoBehaviour
 		{
 			if( ES2.Exists(aFilePath))
 			{
-                long result;
-                result = (long)ES2.Load<long>(aFilePath);
-				return result;
+                return ES2.Load<long>(aFilePath);
 			}
 		}
 		catch (System.Exception e)
@@ -190,9 +180,7 @@ public class DataUtil : MonoBehaviour
         {
             if (ES2.Exists(aFilePath))
             {
-                int result;
-                result = (int)ES2.Load<int>(aFilePath);
-                return result;
+                return ES2.Load<int>(aFilePath);
             }
         }
         catch (System.Exception e)
@@ -223,9 +211,7 @@ public class DataUtil : MonoBehaviour
 		{
 			if( ES2.Exists(aFilePath))
 			{
-				int result;
-                result = (int)ES2.Load<int>(aFilePath);
-				return result;
+				return ES2.Load<int>(aFilePath);
 			}
 		}
 		catch (System.Exception e)
@@ -253,9 +239,7 @@ public class DataUtil : MonoBehaviour
         {
             if (ES2.Exists(aFilePath))
             {
-                int result;
-                result = (int)ES2.Load<int>(aFilePath);
-                return result;
+                return ES2.Load<int>(aFilePath);
             }
         }
         catch (System.Exception e)
@@ -282,9 +266,7 @@ public class DataUtil : MonoBehaviour
 		{
 			if( ES2.Exists(aFilePath))
 			{
-				int result;
-				result = (int)ES2.Load<int>(aFilePath);
-				return result;
+				return ES2.Load<int>(aFilePath);
 			}
 		}
 		catch (System.Exception e)
@@ -311,9 +293,7 @@ public class DataUtil : MonoBehaviour
         {
             if (ES2.Exists(aFilePath))
             {
-                int result;
-                result = (int)ES2.Load<int>(aFilePath);
-                return result;
+                return ES2.Load<int>(aFilePath);
             }
         }
         catch (System.Exception e)
@@ -336,9 +316,7 @@ public class DataUtil : MonoBehaviour
         {
             if (ES2.Exists(aFilePath))
             {
-                int result;
-                result = (int)ES2.Load<int>(aFilePath);
-                return result;
+                return ES2.Load<int>(aFilePath);
             }
         }
         catch (System.Exception e)
@@ -365,9 +343,7 @@ public class DataUtil : MonoBehaviour
 		{
 			if( ES2.Exists(aFilePath))
 			{
-				int result;
-				result = (int)ES2.Load<int>(aFilePath);
-				return result;
+				return ES2.Load<int>(aFilePath);
 			}
 		}
 		catch (System.Exception e)
@@ -395,9 +371,7 @@ public class DataUtil : MonoBehaviour
 		{
 			if( ES2.Exists(aFilePath))
 			{
-				int result;
-				result = (int)ES2.Load<int>(aFilePath);
-				return result;
+				return ES2.Load<int>(aFilePath);
 			}
 		}
 		catch (System.Exception e)
@@ -424,9 +398,7 @@ public class DataUtil : MonoBehaviour
 		{
 			if( ES2.Exists(aFilePath))
 			{
-				int result;
-				result = (int)ES2.Load<int>(aFilePath);
-				return result;
+				return ES2.Load<int>(aFilePath);
 			}
 		}
 		catch (System.Exception e)
@@ -457,9 +429,7 @@ public class DataUtil : MonoBehaviour
 		{
 			if( ES2.Exists(aFilePath))
 			{
-                long result;
-                result = (long)ES2.Load<long>(aFilePath);
-				return result;
+                return ES2.Load<long>(aFilePath);
 			}
 		}
 		catch (System.Exception e)
@@ -486,9 +456,7 @@ public class DataUtil : MonoBehaviour
 		{
 			if( ES2.Exists(aFilePath))
 			{
-				string result;
-				result = (string)ES2.Load<string>(aFilePath);
-				return result;
+				return ES2.Load<string>(aFilePath);
 			}
 		}
 		catch (System.Exception e)
@@ -512,9 +480,7 @@ public class DataUtil : MonoBehaviour
 		{
 			if( ES2.Exists(aFilePath))
 			{
-				int result;
-				result = (int)ES2.Load<int>(aFilePath);
-				return result;
+				return ES2.Load<int>(aFilePath);
 			}
 		}
 		catch (System.Exception e)
@@ -541,9 +507,7 @@ public class DataUtil : MonoBehaviour
 		{
 			if( ES2.Exists(aFilePath))
 			{
-				int result;
-				result = (int)ES2.Load<int>(aFilePath);
-				return result;
+				return ES2.Load<int>(aFilePath);
 			}
 		}
 		catch (System.Exception e)
@@ -571,9 +535,7 @@ public class DataUtil : MonoBehaviour
 		{
 			if( ES2.Exists(aFilePath))
 			{
-				string result;
-				result = (string)ES2.Load<string>(aFilePath);
-				return result;
+				return ES2.Load<string>(aFilePath);
 			}
 		}
 		catch (System.Exception e)
