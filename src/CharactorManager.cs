@@ -27,7 +27,7 @@ public class CharactorManager : MonoBehaviour {
 
 	void reSetCharactor()
 	{
-		for(int i = 1; i <= 16; i++)
+		for(int i = 1; i <= DataUtil.CharactorCount; i++)
 		{
 			DataUtil.SaveCharactor(i.ToString() , false);
 		}	
@@ -41,7 +41,7 @@ public class CharactorManager : MonoBehaviour {
 		LightSetting();
 
 		// Save keys "1" to "16" map to WrapContent children 0 to 15.
-		for(int i = 1; i <= 16; i++)
+		for(int i = 1; i <= DataUtil.CharactorCount; i++)
 		{
 			Transform backTrans = WrapContent.transform.GetChild(i-1).FindChild("3D").GetChild(0).GetChild(0);
 		
@@ -82,7 +82,7 @@ public class CharactorManager : MonoBehaviour {
 	public void LightSetting()
 	{
 		CurrentLightLabel.text = DataUtil.GetLight().ToString();
-		if(DataUtil.GetTotalGold() >= 200)
+		if(DataUtil.GetTotalGold() >= Constants.ItemPrice)
 		{
 			ItemLabel.SetActive(true);
 			NotGold2.SetActive(false);
@@ -95,10 +95,10 @@ public class CharactorManager : MonoBehaviour {
 	}
 	public void BuyItem()
 	{
-		if(DataUtil.GetTotalGold() >= 200)
+		if(DataUtil.GetTotalGold() >= Constants.ItemPrice)
 		{
 			MasterAudio.PlaySound("unlock");
-			DataUtil.SetTotalGold(DataUtil.GetTotalGold() - 200);
+			DataUtil.SetTotalGold(DataUtil.GetTotalGold() - Constants.ItemPrice);
 			CurrentGoldLabel.text = DataUtil.GetTotalGold().ToString()+ "("+DataUtil.GetSaveGold().ToString()+")";
 			DataUtil.SetLight(DataUtil.GetLight() + 1);
 			LightSetting();

@@ -27,9 +27,6 @@ public class Constants : MonoBehaviour {
 	public const int RandLightCount = 35;
 	public const int RandGoldCount = 18;
 	
-	/// <summary>
-	/// BuyItem and LightSetting use the literal 200 rather than this constant.
-	/// </summary>
 	public const int ItemPrice = 200;
 	public const string rewordPrice = "200";
 	

@@ -43,8 +43,8 @@ public class GameManager : MonoBehaviour {
 	bool	lightMoving = false;
 	
 	private ArrayList groundArrayList;
-	int currentDirection = -1;
-    int preDirection = -1;
+	int currentDirection = Constants.NONE;
+    int preDirection = Constants.NONE;
 
 	private int currentCharactorIndex = 0;
 	
@@ -118,7 +118,7 @@ public class GameManager : MonoBehaviour {
 			LeftGuide.SetActive(true);
 		}
 		
-		if(int.Parse(score.text) >= 30)
+		if(int.Parse(score.text) >= Constants.HelpEnd)
 		{
 			isHelp = false;
 			Guide.SetActive(false);
@@ -132,7 +132,7 @@ public class GameManager : MonoBehaviour {
 		{
 			// Keeps at least eight tiles queued ahead of the runner, so the next tile exists when
 			// a short or long jump looks it up by index.
-			if(groundArrayList.Count < 8 + currentCharactorIndex)
+			if(groundArrayList.Count < Constants.ForwardLimit + currentCharactorIndex)
 			{
 				// Tiles start falling on their own only after more than ten tiles are built and
 				// never during the tutorial; the isAutoGround flag keeps a second dropper from
@@ -148,7 +148,7 @@ public class GameManager : MonoBehaviour {
 			}
 			// Past index 4, the oldest tile is dropped and the index shifted back, so the runner
 			// always sits near the front of the list and it stays short.
-			if(currentCharactorIndex > 4)
+			if(currentCharactorIndex > Constants.BackLimit)
 			{
 				GameObject groundObj = (GameObject) groundArrayList[0];
 				GroundAnimation(groundObj, 1);
@@ -208,7 +208,7 @@ public class GameManager : MonoBehaviour {
         // currentDirection is still -1 from the field's initial value, so this first tile is
         // placed at the origin; after that it is set to 0 and later tiles follow that path.
         StartCoroutine (CreateGroud ());
-		currentDirection = 0;
+		currentDirection = Constants.RightUp;
 		CreateCharactor();
 		
 		isPlay = true;
@@ -247,14 +247,14 @@ public class GameManager : MonoBehaviour {
         isItem = true;
         // Every boost adds to lightCount (hops still to run) and to lightItemCount (where
         // CreateGroud stops forcing solid tiles and clears isItem).
-        lightCount += 100;
-        lightItemCount += 100;
+        lightCount += Constants.LightItemCount;
+        lightItemCount += Constants.LightItemCount;
         Guide.SetActive(false);
         MasterAudio.PlaySound("fast");
 
         if (!lightMoving)
         {
-            StartCoroutine(LightMove(2));
+            StartCoroutine(LightMove(Constants.JumpLight));
         }
     }
 
@@ -279,7 +279,7 @@ public class GameManager : MonoBehaviour {
             	Guide.SetActive(false);		
 			}
 			mAnimator.SetTrigger("jump");
-			StartCoroutine(GroundMove(0));
+			StartCoroutine(GroundMove(Constants.JumpNormal));
 
             // Read after GroundMove has already run GroundAnimation, which moved the index one
             // step, so this is the tile just landed on.
@@ -319,7 +319,7 @@ public class GameManager : MonoBehaviour {
 			// Animating is a coroutine that is called here without StartCoroutine.
 			Animating();
 			mAnimator.SetTrigger("longjump");
-			StartCoroutine(GroundMove(1));
+			StartCoroutine(GroundMove(Constants.JumpLong));
 
             // A long jump crosses two tiles and GroundMove moves the index only once before its
             // first wait, so the landing tile is one beyond the index.
@@ -528,7 +528,7 @@ public class GameManager : MonoBehaviour {
 	private IEnumerator Animating()
     {
 		animating = true;
-		yield return new WaitForSeconds(0.1f);
+		yield return new WaitForSeconds(Constants.AnimationSec);
 	}
 	
 	/// <summary>
@@ -573,24 +573,24 @@ public class GameManager : MonoBehaviour {
         // direction used for new tiles.
         int currentDirection = ((GameObject)groundArrayList[currentCharactorIndex]).GetComponent<GroundManager>().groundDirection;
 
-        if (currentDirection == 0)
+        if (currentDirection == Constants.RightUp)
         {
 			
 			duration.x -= rel;
             duration.z -= rel;
         }
-        else if(currentDirection == 2)
+        else if(currentDirection == Constants.RightDown)
         {
 			
 			duration.x -= rel;
             duration.z += rel;
         }
-        else if(currentDirection == 1)
+        else if(currentDirection == Constants.LeftUp)
         {
 			duration.x += rel;
             duration.z -= rel;
         }
-        else if (currentDirection == 3)
+        else if (currentDirection == Constants.LeftDown)
         {
 			duration.x += rel;
             duration.z += rel;
@@ -612,15 +612,15 @@ public class GameManager : MonoBehaviour {
 
         // Type 0 is a short jump, type 1 is one of the two long-jump steps, and type 2 is a boost
         // step, twice as fast when a bought boost is active.
-        if (JumpType == 0)
+        if (JumpType == Constants.JumpNormal)
         {
-            position.duration = 0.1f;
+            position.duration = Constants.AnimationSec;
         }
-        else if (JumpType == 1)
+        else if (JumpType == Constants.JumpLong)
         {
             position.duration = 0.05f;
         }
-        else if(JumpType == 2)
+        else if(JumpType == Constants.JumpLight)
         {
 
             GameObject groudObj = (GameObject)groundArrayList[currentCharactorIndex];
@@ -632,7 +632,7 @@ public class GameManager : MonoBehaviour {
             }
             else
             {
-                position.duration = 0.07f;
+                position.duration = Constants.LightAnimationSec;
             }
            
 
@@ -643,7 +643,7 @@ public class GameManager : MonoBehaviour {
             // end under it.
             if(!groudObj.GetComponent<MeshRenderer>().enabled && lightCount == 0)
             {
-                StartCoroutine(OneMoreJump(2));
+                StartCoroutine(OneMoreJump(Constants.JumpLight));
             }
         }
 		
@@ -654,7 +654,7 @@ public class GameManager : MonoBehaviour {
     {
 		yield return new WaitForSeconds(0.15f);
 
-        StartCoroutine(GroundMove(0));
+        StartCoroutine(GroundMove(Constants.JumpNormal));
 
         GameObject groudObj = (GameObject)groundArrayList[currentCharactorIndex];
 		
@@ -687,7 +687,7 @@ public class GameManager : MonoBehaviour {
 
             if(!lightMoving)
             {
-                StartCoroutine(LightMove(2));
+                StartCoroutine(LightMove(Constants.JumpLight));
             }
         }
     }
@@ -710,7 +710,7 @@ public class GameManager : MonoBehaviour {
             }
             else
             {
-                sec = 0.07f;
+                sec = Constants.LightAnimationSec;
             }
             
 
@@ -737,7 +737,7 @@ public class GameManager : MonoBehaviour {
 
         yield return new WaitForSeconds(duration);
 
-        if (JumpType == 1)
+        if (JumpType == Constants.JumpLong)
         {
             duration = GroundAnimation(JumpType);
 
@@ -842,7 +842,7 @@ public class GameManager : MonoBehaviour {
         }
         else
         {
-            position.duration = 0.5f;
+            position.duration = Constants.GroundAnimationSec;
         }
 
         position.enabled = true;
@@ -986,29 +986,29 @@ public class GameManager : MonoBehaviour {
     {
         GameObject ground = null;
 
-        if(currentDirection == -1)
+        if(currentDirection == Constants.NONE)
         {
             ground = poolingSystem.InstantiateAPS("ground", new Vector3(0, 0, 0), Quaternion.Euler(new Vector3(0, 45, 0)));
         }
-        else if (currentDirection == 0)
+        else if (currentDirection == Constants.RightUp)
         {
-            ground = poolingSystem.InstantiateAPS("ground", new Vector3(currentGround.transform.localPosition.x + 180, currentGround.transform.localPosition.y, currentGround.transform.localPosition.z + 180)
+            ground = poolingSystem.InstantiateAPS("ground", new Vector3(currentGround.transform.localPosition.x + Constants.GroundWidth, currentGround.transform.localPosition.y, currentGround.transform.localPosition.z + Constants.GroundWidth)
 			                                      , Quaternion.Euler(new Vector3(0, 45, 0)));
         }
-        else if (currentDirection == 2)
+        else if (currentDirection == Constants.RightDown)
         {
 
-            ground = poolingSystem.InstantiateAPS("ground", new Vector3(currentGround.transform.localPosition.x + 180, currentGround.transform.localPosition.y, currentGround.transform.localPosition.z - 180)
+            ground = poolingSystem.InstantiateAPS("ground", new Vector3(currentGround.transform.localPosition.x + Constants.GroundWidth, currentGround.transform.localPosition.y, currentGround.transform.localPosition.z - Constants.GroundWidth)
 			                                      , Quaternion.Euler(new Vector3(0, 45, 0)));
         }
-        else if (currentDirection == 1)
+        else if (currentDirection == Constants.LeftUp)
         {
-            ground = poolingSystem.InstantiateAPS("ground", new Vector3(currentGround.transform.localPosition.x - 180, currentGround.transform.localPosition.y, currentGround.transform.localPosition.z + 180)
+            ground = poolingSystem.InstantiateAPS("ground", new Vector3(currentGround.transform.localPosition.x - Constants.GroundWidth, currentGround.transform.localPosition.y, currentGround.transform.localPosition.z + Constants.GroundWidth)
 			                                      , Quaternion.Euler(new Vector3(0, 45, 0)));
         }
-        else if (currentDirection == 3)
+        else if (currentDirection == Constants.LeftDown)
         {
-            ground = poolingSystem.InstantiateAPS("ground", new Vector3(currentGround.transform.localPosition.x - 180, currentGround.transform.localPosition.y, currentGround.transform.localPosition.z - 180)
+            ground = poolingSystem.InstantiateAPS("ground", new Vector3(currentGround.transform.localPosition.x - Constants.GroundWidth, currentGround.transform.localPosition.y, currentGround.transform.localPosition.z - Constants.GroundWidth)
 			                                      , Quaternion.Euler(new Vector3(0, 45, 0)));
         }
 		
@@ -1016,7 +1016,7 @@ public class GameManager : MonoBehaviour {
 		
 		groundCount++;
 		ground.name = "ground" + groundCount;
-		ground.transform.localScale = new Vector3(200, 60, 200);
+		ground.transform.localScale = new Vector3(Constants.GroundScaleWidth, 60, Constants.GroundScaleWidth);
 
         // Pooled tiles keep their old onFinished handlers, such as the one that gives the tile
         // back to the pool; clearing them stops this reused tile from being removed when it rises.
@@ -1124,14 +1124,14 @@ public class GameManager : MonoBehaviour {
         else if (!isHelp && ground.GetComponent<MeshRenderer>().enabled && groundCount > 10)
         {
             //아이템 X
-            int rand = Random.Range(0, 18);
+            int rand = Random.Range(0, Constants.RandGoldCount);
             if (rand == 0)//6%
             {
                 CreateGold(ground);
             }
             else
             {
-                rand = Random.Range(0, 35);
+                rand = Random.Range(0, Constants.RandLightCount);
                 if (rand == 0)//3%
                 {
                     CreateLight(ground);
@@ -1160,37 +1160,37 @@ public class GameManager : MonoBehaviour {
 		// Turns are tested when the score is a multiple of a random 8–15 (6–9 after tile 200).
 		// preDirection blocks a turn right after another turn. Each branch also rules out one
 		// direction from the next pick.
-		if(int.Parse(score.text) % randConner == 0 && int.Parse(score.text) != 0 && preDirection == -1)
+		if(int.Parse(score.text) % randConner == 0 && int.Parse(score.text) != 0 && preDirection == Constants.NONE)
 		{
-			preDirection = -1;
-			if(currentDirection == 0)
+			preDirection = Constants.NONE;
+			if(currentDirection == Constants.RightUp)
 			{
 				currentDirection = Random.Range (0, 4);
-				while(currentDirection == 3)
+				while(currentDirection == Constants.LeftDown)
 				{
 					currentDirection = Random.Range (0, 4);
 				}
 			}
-			else if(currentDirection == 2)
+			else if(currentDirection == Constants.RightDown)
 			{
 				currentDirection = Random.Range (0, 4);
-				while(currentDirection == 1)
+				while(currentDirection == Constants.LeftUp)
 				{
 					currentDirection = Random.Range (0, 4);
 				}
 			}
-			else if(currentDirection == 1)
+			else if(currentDirection == Constants.LeftUp)
 			{
 				currentDirection = Random.Range (0, 4);
-				while(currentDirection == 2)
+				while(currentDirection == Constants.RightDown)
 				{
 					currentDirection = Random.Range (0, 4);
 				}
 			}
-			else if(currentDirection == 3)
+			else if(currentDirection == Constants.LeftDown)
 			{
 				currentDirection = Random.Range (0, 4);
-				while(currentDirection == 0)
+				while(currentDirection == Constants.RightUp)
 				{
 					currentDirection = Random.Range (0, 4);
 				}
@@ -1199,7 +1199,7 @@ public class GameManager : MonoBehaviour {
 		}
 		else
 		{
-			preDirection = -1;
+			preDirection = Constants.NONE;
 		}
 		
         ground.GetComponent<GroundManager>().groundDirection = currentDirection;
@@ -1213,19 +1213,19 @@ public class GameManager : MonoBehaviour {
 	
 	private void RotationCharactor(int direction)
     {
-		if(direction == 0)
+		if(direction == Constants.RightUp)
 		{
 			charactor.transform.localRotation = Quaternion.Euler(new Vector3(0, 45, 0));		
 		}		
-		else if(direction == 2)
+		else if(direction == Constants.RightDown)
 		{
 			charactor.transform.localRotation = Quaternion.Euler(new Vector3(0, 135, 0));		
 		}		
-		else if(direction == 1)
+		else if(direction == Constants.LeftUp)
 		{
 			charactor.transform.localRotation = Quaternion.Euler(new Vector3(0, -45, 0));		
 		}		
-		else if(direction == 3)
+		else if(direction == Constants.LeftDown)
 		{
 			charactor.transform.localRotation = Quaternion.Euler(new Vector3(0, -135, 0));		
 		}		

@@ -182,9 +182,9 @@ public class GooglePlayGame : MonoBehaviour {
         string allCharacter = string.Empty;
 
         // Characters are numbered 1 to 16, and no separator follows the last one.
-        for (int i = 1; i <= 16; i++) {
+        for (int i = 1; i <= DataUtil.CharactorCount; i++) {
             allCharacter += DataUtil.GetCharactor(i.ToString());
-            if (i != 16)
+            if (i != DataUtil.CharactorCount)
                 allCharacter += "|";
         }
 
@@ -291,7 +291,7 @@ public class GooglePlayGame : MonoBehaviour {
 
       string[] eachchar =  vali[3].Split('|');
         string allCharacter = string.Empty;
-        for (int i = 1; i <= 16; i++) {
+        for (int i = 1; i <= DataUtil.CharactorCount; i++) {
 
             // A character is unlocked only when its entry is exactly "True"; any other text locks
             // it. Fewer than 16 entries throws.
