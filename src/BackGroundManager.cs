@@ -200,7 +200,7 @@ public class BackGroundManager : MonoBehaviour {
 		colombia.transform.localScale = new Vector3(1,1,1);
 		GameObject go = colombia.transform.GetChild(0).gameObject;
 		// Object prefabs get a new tween here. Cloud prefabs must already carry one on child 0.
-		TweenPosition tween = go.AddComponent<TweenPosition>() as TweenPosition;
+		TweenPosition tween = go.AddComponent<TweenPosition>();
 		int pos = 0;
 		// Gives 0 or 1, which picks one of the two height bands.
 		int side = Random.Range(0,2);

@@ -182,7 +182,7 @@ public class GameManager : MonoBehaviour {
 			
 			// The star is made by CreateBestStar when the tile at best + 1 is built, which comes
 			// before the score can pass best, so it exists by the time this runs.
-			TweenScale ts = star.AddComponent<TweenScale>() as TweenScale;
+			TweenScale ts = star.AddComponent<TweenScale>();
 			ts.from = new Vector3(1, 1, 1);
 			ts.to = new Vector3(0, 0, 0);
 			ts.ResetToBeginning();
@@ -444,9 +444,7 @@ public class GameManager : MonoBehaviour {
 		
 		
 		
-		string	fileName 	= string.Empty;
-		
-		fileName = Application.persistentDataPath + "/" + "screenshot.png";
+		string	fileName = Application.persistentDataPath + "/" + "screenshot.png";
 		
 		// Captures a half-screen-sized area from a quarter of the screen width on both axes; the
 		// path is saved under the "file" key so another screen can read it later.
@@ -540,13 +538,10 @@ public class GameManager : MonoBehaviour {
 		score.text = (int.Parse(score.text) + 1).ToString();
 		LevelBalance();
 
-        TweenPosition position = poolingSystem.GetComponent<TweenPosition>() as TweenPosition;
+        TweenPosition position = poolingSystem.GetComponent<TweenPosition>();
 		
 		Vector3 duration = poolingSystem.transform.localPosition;
         position.from = duration;
-
-        float rel = 0;
-        rel = 180;
 
         int jumpValue = 0;
 
@@ -576,29 +571,29 @@ public class GameManager : MonoBehaviour {
         if (currentDirection == Constants.RightUp)
         {
 			
-			duration.x -= rel;
-            duration.z -= rel;
+			duration.x -= Constants.GroundWidth;
+            duration.z -= Constants.GroundWidth;
         }
         else if(currentDirection == Constants.RightDown)
         {
 			
-			duration.x -= rel;
-            duration.z += rel;
+			duration.x -= Constants.GroundWidth;
+            duration.z += Constants.GroundWidth;
         }
         else if(currentDirection == Constants.LeftUp)
         {
-			duration.x += rel;
-            duration.z -= rel;
+			duration.x += Constants.GroundWidth;
+            duration.z -= Constants.GroundWidth;
         }
         else if (currentDirection == Constants.LeftDown)
         {
-			duration.x += rel;
-            duration.z += rel;
+			duration.x += Constants.GroundWidth;
+            duration.z += Constants.GroundWidth;
         }
         else
         {
-			duration.x -= rel;
-            duration.z -= rel;
+			duration.x -= Constants.GroundWidth;
+            duration.z -= Constants.GroundWidth;
         }
 
         RotationCharactor(currentDirection);
@@ -727,9 +722,7 @@ public class GameManager : MonoBehaviour {
 	
 	private IEnumerator	GroundMove(int JumpType)
     {
-        float duration = 0;
-
-        duration = GroundAnimation(JumpType);
+        float duration = GroundAnimation(JumpType);
         
         // Set after GroundAnimation has already moved the index; input stays blocked until both
         // steps of a long jump finish.
@@ -793,10 +786,10 @@ public class GameManager : MonoBehaviour {
 		charactor.transform.localPosition 	= new Vector3 (0, 40, 0);
 		charactor.transform.localRotation 	= Quaternion.Euler (new Vector3 (0, 45, 0));
 
-		TweenPosition tp = charactor.AddComponent<TweenPosition>() as TweenPosition;
+		TweenPosition tp = charactor.AddComponent<TweenPosition>();
 		tp.enabled = false;
 
-		TweenRotation tr = charactor.AddComponent<TweenRotation>() as TweenRotation;
+		TweenRotation tr = charactor.AddComponent<TweenRotation>();
 		tr.enabled = false;
 
 		// The Animator goes on the first child of the prefab, which must have at least one child.
@@ -813,7 +806,7 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     private void GroundAnimation(GameObject groundObj, int type)
     {
-        TweenPosition position = groundObj.GetComponent<TweenPosition>() as TweenPosition;
+        TweenPosition position = groundObj.GetComponent<TweenPosition>();
 
         Vector3 duration = groundObj.transform.localPosition;
 
@@ -868,9 +861,7 @@ public class GameManager : MonoBehaviour {
     {
         Vector3 startPosition = groundObj.transform.localPosition;
 		
-        GameObject gold = null;
-
-        gold = poolingSystem.InstantiateAPS("gold", startPosition, Quaternion.Euler(new Vector3(0, 0, 0)));
+        GameObject gold = poolingSystem.InstantiateAPS("gold", startPosition, Quaternion.Euler(new Vector3(0, 0, 0)));
 
 		gold.transform.localScale   = new Vector3(1, 1, 2);
         groundObj.GetComponent<GroundManager>().isGold = true;
@@ -885,7 +876,7 @@ public class GameManager : MonoBehaviour {
 		// back to full size and leaves it off.
 		ts.enabled = false;
         
-		TweenPosition position = gold.GetComponent<TweenPosition>() as TweenPosition;
+		TweenPosition position = gold.GetComponent<TweenPosition>();
 
         startPosition.y = -1800;
 
@@ -905,9 +896,7 @@ public class GameManager : MonoBehaviour {
     {
         Vector3 startPosition = groundObj.transform.localPosition;
 		
-        GameObject	light = null;
-
-        light = poolingSystem.InstantiateAPS("light", startPosition, Quaternion.Euler(new Vector3(0, 0, 0)));
+        GameObject	light = poolingSystem.InstantiateAPS("light", startPosition, Quaternion.Euler(new Vector3(0, 0, 0)));
 
 		light.transform.localScale  = new Vector3(1, 1, 1.5f);
         groundObj.GetComponent<GroundManager>().isLight = true;
@@ -966,7 +955,7 @@ public class GameManager : MonoBehaviour {
 		
 		SetLayerRecursively(star, UI3D.layer);
 		
-		TweenRotation tr = star.AddComponent<TweenRotation>() as TweenRotation;
+		TweenRotation tr = star.AddComponent<TweenRotation>();
 		Vector3 ro = charactor.transform.localRotation.eulerAngles;
 		
 		tr.from = ro;
