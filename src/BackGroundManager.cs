@@ -191,14 +191,14 @@ public class BackGroundManager : MonoBehaviour {
 	}
 	void CreateObject(string name)
 	{
-		GameObject colombia = Instantiate(Resources.Load("Prefab/BackGroundObject/"+ name)) as GameObject;
+		GameObject backgroundObject = Instantiate(Resources.Load("Prefab/BackGroundObject/"+ name)) as GameObject;
 		// Setting parent keeps the world pose, so the local values are reset right after to place
 		// the object at the root's origin.
-		colombia.transform.parent = UIRoot3DBG.transform;	
-		colombia.transform.localPosition = new Vector3(0,0,0);
-		colombia.transform.localRotation = Quaternion.Euler(0,225,0);
-		colombia.transform.localScale = new Vector3(1,1,1);
-		GameObject go = colombia.transform.GetChild(0).gameObject;
+		backgroundObject.transform.parent = UIRoot3DBG.transform;	
+		backgroundObject.transform.localPosition = new Vector3(0,0,0);
+		backgroundObject.transform.localRotation = Quaternion.Euler(0,225,0);
+		backgroundObject.transform.localScale = new Vector3(1,1,1);
+		GameObject go = backgroundObject.transform.GetChild(0).gameObject;
 		// Object prefabs get a new tween here. Cloud prefabs must already carry one on child 0.
 		TweenPosition tween = go.AddComponent<TweenPosition>();
 		int pos = 0;
@@ -226,7 +226,7 @@ public class BackGroundManager : MonoBehaviour {
 		tween.AddOnFinished(new EventDelegate( () =>
 		{
 			// Destroys the whole instance, not just the tweened child.
-			Destroy(colombia);
+			Destroy(backgroundObject);
 		}));
 	}
 	void CreateClound()

@@ -418,11 +418,11 @@ public class GameManager : MonoBehaviour {
 		gameOver = true;
 		
 		TweenRotation tr = charactor.GetComponent("TweenRotation") as TweenRotation;
-		Vector3 quaternion = charactor.transform.localRotation.eulerAngles;
+		Vector3 eulerAngles = charactor.transform.localRotation.eulerAngles;
 		
-		tr.from = quaternion;
-		quaternion.y -= 360;
-		tr.to = quaternion;
+		tr.from = eulerAngles;
+		eulerAngles.y -= 360;
+		tr.to = eulerAngles;
 		tr.ResetToBeginning();
 		tr.duration = 0.5f;
 		tr.enabled = true;
@@ -431,10 +431,10 @@ public class GameManager : MonoBehaviour {
 		yield return new WaitForSeconds(1);
 		
 		TweenRotation tr2 = charactor.GetComponent("TweenRotation") as TweenRotation;
-		quaternion = charactor.transform.localRotation.eulerAngles;
-		tr.from = quaternion;
-		quaternion.z -= 180;
-		tr2.to = quaternion;
+		eulerAngles = charactor.transform.localRotation.eulerAngles;
+		tr.from = eulerAngles;
+		eulerAngles.z -= 180;
+		tr2.to = eulerAngles;
 		tr2.ResetToBeginning();
 		tr2.duration = 0.1f;
 		tr2.enabled = true;
@@ -540,8 +540,8 @@ public class GameManager : MonoBehaviour {
 
         TweenPosition position = poolingSystem.GetComponent<TweenPosition>();
 		
-		Vector3 duration = poolingSystem.transform.localPosition;
-        position.from = duration;
+		Vector3 holderPosition = poolingSystem.transform.localPosition;
+        position.from = holderPosition;
 
         int jumpValue = 0;
 
@@ -571,36 +571,36 @@ public class GameManager : MonoBehaviour {
         if (currentDirection == Constants.RightUp)
         {
 			
-			duration.x -= Constants.GroundWidth;
-            duration.z -= Constants.GroundWidth;
+			holderPosition.x -= Constants.GroundWidth;
+            holderPosition.z -= Constants.GroundWidth;
         }
         else if(currentDirection == Constants.RightDown)
         {
 			
-			duration.x -= Constants.GroundWidth;
-            duration.z += Constants.GroundWidth;
+			holderPosition.x -= Constants.GroundWidth;
+            holderPosition.z += Constants.GroundWidth;
         }
         else if(currentDirection == Constants.LeftUp)
         {
-			duration.x += Constants.GroundWidth;
-            duration.z -= Constants.GroundWidth;
+			holderPosition.x += Constants.GroundWidth;
+            holderPosition.z -= Constants.GroundWidth;
         }
         else if (currentDirection == Constants.LeftDown)
         {
-			duration.x += Constants.GroundWidth;
-            duration.z += Constants.GroundWidth;
+			holderPosition.x += Constants.GroundWidth;
+            holderPosition.z += Constants.GroundWidth;
         }
         else
         {
-			duration.x -= Constants.GroundWidth;
-            duration.z -= Constants.GroundWidth;
+			holderPosition.x -= Constants.GroundWidth;
+            holderPosition.z -= Constants.GroundWidth;
         }
 
         RotationCharactor(currentDirection);
 
         currentCharactorIndex++;
 
-        position.to = duration;
+        position.to = holderPosition;
         position.ResetToBeginning();
 
         position.enabled = true;
@@ -808,25 +808,25 @@ public class GameManager : MonoBehaviour {
     {
         TweenPosition position = groundObj.GetComponent<TweenPosition>();
 
-        Vector3 duration = groundObj.transform.localPosition;
+        Vector3 groundPosition = groundObj.transform.localPosition;
 
         if (type == 0)
         {
-            duration.y = -1800;
+            groundPosition.y = -1800;
         }
 
-        position.from = duration;
+        position.from = groundPosition;
 
         if (type == 0)
         {
-            duration.y = 0;
+            groundPosition.y = 0;
         }
         else
         {
-            duration.y = -1800;
+            groundPosition.y = -1800;
         }
 
-        position.to = duration;
+        position.to = groundPosition;
         position.ResetToBeginning();
 
         if (isItem)

@@ -188,10 +188,10 @@ public class GooglePlayGame : MonoBehaviour {
                 allCharacter += "|";
         }
 
-        string totalCount = DataUtil.GetBest().ToString() + "&" + DataUtil.GetTotalGold().ToString() + "&" + DataUtil.GetAds() + "&" +allCharacter;
+        string saveData = DataUtil.GetBest().ToString() + "&" + DataUtil.GetTotalGold().ToString() + "&" + DataUtil.GetAds() + "&" +allCharacter;
 
-        Debug.Log("str:" + totalCount);
-        return totalCount;
+        Debug.Log("str:" + saveData);
+        return saveData;
     }
     /// <summary>
     /// Save In GooglePlayGame
@@ -284,12 +284,12 @@ public class GooglePlayGame : MonoBehaviour {
         // Expects four '&' fields with integers in the first three. Fields are stored one by one,
         // so a missing or non-numeric field throws after earlier fields are already applied, and
         // no popup is shown.
-        string[] vali = str.Split('&');
-        DataUtil.SetBest(int.Parse(vali[0]));
-        DataUtil.SetTotalGold(int.Parse(vali[1]));
-        DataUtil.SetAds(int.Parse(vali[2]));
+        string[] fields = str.Split('&');
+        DataUtil.SetBest(int.Parse(fields[0]));
+        DataUtil.SetTotalGold(int.Parse(fields[1]));
+        DataUtil.SetAds(int.Parse(fields[2]));
 
-      string[] eachchar =  vali[3].Split('|');
+      string[] eachchar =  fields[3].Split('|');
         string allCharacter = string.Empty;
         for (int i = 1; i <= DataUtil.CharactorCount; i++) {
 
