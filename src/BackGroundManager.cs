@@ -17,7 +17,7 @@ public class BackGroundManager : MonoBehaviour {
 	bool isBg = true;
 	// Use this for initialization
 	void Start () {
-		StartCoroutine(CharactorBackGoound());
+		StartCoroutine(CharactorBackGround());
 	}
 	/// <summary>
 	/// Only one particle set is active at a time. The index must be below particleArray.Length, and
@@ -36,7 +36,7 @@ public class BackGroundManager : MonoBehaviour {
 	/// exactly. An unknown name changes nothing and spawns nothing. Each branch copies the ground
 	/// material, so later edits do not touch the loaded asset.
 	/// </summary>
-	public IEnumerator CharactorBackGoound()
+	public IEnumerator CharactorBackGround()
 	{	
 		if(DataUtil.GetSelectCharactorName() == "GIRL")
 		{
@@ -184,7 +184,7 @@ public class BackGroundManager : MonoBehaviour {
 	{
 		while(isBg)
 		{
-			CreateClound();
+			CreateCloud();
 			// Waits 3 to 8 seconds between clouds.
 			yield return new WaitForSeconds(Random.Range(3,9));
 		}
@@ -229,7 +229,7 @@ public class BackGroundManager : MonoBehaviour {
 			Destroy(backgroundObject);
 		}));
 	}
-	void CreateClound()
+	void CreateCloud()
 	{		
 		// Picks one of Cloud1 to Cloud6.
 		GameObject cloud = Instantiate(Resources.Load("Prefab/BackGroundObject/Cloud" + Random.Range(1,7).ToString())) as GameObject;

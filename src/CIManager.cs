@@ -7,9 +7,9 @@ public class CIManager : MonoBehaviour {
 	void Start () {
 		GooglePlayGame.Instance.Login();
 		PlayerPrefs.SetInt ("firstgame", 1);
-		StartCoroutine(Transiion());
+		StartCoroutine(Transition());
 	}
-	IEnumerator Transiion()
+	IEnumerator Transition()
 	{
 		// Sign-in is started and firstgame is set before GameScene loads one second later.
 		yield return new WaitForSeconds(1.0f);

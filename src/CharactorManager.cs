@@ -117,7 +117,7 @@ public class CharactorManager : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	}
-	void RototationStop()
+	void RotationStop()
 	{
 		for(int i = 0; i < WrapContent.transform.childCount; i++)
 		{
@@ -139,7 +139,7 @@ public class CharactorManager : MonoBehaviour {
 		selectIndex = index;
 		UnlockButton.SetActive(false);
 		NotGold.SetActive(false);
-		RototationStop();
+		RotationStop();
 		if(DataUtil.GetCharactor((index+1).ToString()))
 		{
 			MasterAudio.PlaySound ("pick");

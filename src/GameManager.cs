@@ -144,7 +144,7 @@ public class GameManager : MonoBehaviour {
                         StartCoroutine(AutoGround());
                     }
                 }
-				StartCoroutine(CreateGroud());
+				StartCoroutine(CreateGround());
 			}
 			// Past index 4, the oldest tile is dropped and the index shifted back, so the runner
 			// always sits near the front of the list and it stays short.
@@ -207,7 +207,7 @@ public class GameManager : MonoBehaviour {
 
         // currentDirection is still -1 from the field's initial value, so this first tile is
         // placed at the origin; after that it is set to 0 and later tiles follow that path.
-        StartCoroutine (CreateGroud ());
+        StartCoroutine (CreateGround ());
 		currentDirection = Constants.RightUp;
 		CreateCharactor();
 		
@@ -246,7 +246,7 @@ public class GameManager : MonoBehaviour {
     {
         isItem = true;
         // Every boost adds to lightCount (hops still to run) and to lightItemCount (where
-        // CreateGroud stops forcing solid tiles and clears isItem).
+        // CreateGround stops forcing solid tiles and clears isItem).
         lightCount += Constants.LightItemCount;
         lightItemCount += Constants.LightItemCount;
         Guide.SetActive(false);
@@ -971,7 +971,7 @@ public class GameManager : MonoBehaviour {
 	/// Places the next tile 180 units along the current direction from the last tile and decides if
 	/// it is solid, and if it gets a coin, a boost or the best-score star.
 	/// </summary>
-	private IEnumerator CreateGroud()
+	private IEnumerator CreateGround()
     {
         GameObject ground = null;
 

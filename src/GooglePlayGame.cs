@@ -66,13 +66,13 @@ public class GooglePlayGame : MonoBehaviour {
 
     GameData slot0;
 
-    public void SetSolt0(GameData _slot0) {
+    public void SetSlot0(GameData _slot0) {
         slot0 = _slot0;
     }
 
     private void InitConfig() {
         // Gives slot0 a value before any save, because SaveButton writes into it.
-        SetSolt0(new GameData("New Game"));
+        SetSlot0(new GameData("New Game"));
         PlayGamesClientConfiguration config = new PlayGamesClientConfiguration.Builder().EnableSavedGames().Build();
         PlayGamesPlatform.InitializeInstance(config);
     }

@@ -87,7 +87,7 @@ public class RuleTests : GameTest
 		Gm.score.text = "120";
 		for (int i = 0; i < 1000; i++)
 		{
-			((IEnumerator)Call(Gm, "CreateGroud")).MoveNext();
+			((IEnumerator)Call(Gm, "CreateGround")).MoveNext();
 		}
 		GroundManager[] tiles = Tiles.Cast<GameObject>().Select(tile => tile.GetComponent<GroundManager>()).ToArray();
 		bool[] solid = tiles.Select(tile => tile.GetComponent<MeshRenderer>().enabled).ToArray();
@@ -107,7 +107,7 @@ public class RuleTests : GameTest
 		Assert.Equal(0, Score);
 		while ((int)Field(Gm, "groundCount") < 29)
 		{
-			((IEnumerator)Call(Gm, "CreateGroud")).MoveNext();
+			((IEnumerator)Call(Gm, "CreateGround")).MoveNext();
 		}
 		Assert.Equal(new[] { "ground6", "ground13", "ground17", "ground20", "ground25" },
 			Tiles.Cast<GameObject>().Where(tile => !tile.GetComponent<MeshRenderer>().enabled).Select(tile => tile.name));
