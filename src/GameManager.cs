@@ -157,7 +157,6 @@ public class GameManager : MonoBehaviour {
 			}
 		}
 
-		#region Test
 		// Runs only when a best score exists (not 0) and the live score beats it; isBest makes the
 		// banner, sound and star shrink happen once per run.
 		if(DataUtil.GetBest() < int.Parse(score.text) && !isBest && DataUtil.GetBest() != 0)
@@ -190,7 +189,6 @@ public class GameManager : MonoBehaviour {
 			ts.enabled = true;
 			ts.AddOnFinished(()=>{Destroy(star);});
 		}
-		#endregion
 	}
 	
 	public void PlayClick(GameObject obj)

@@ -154,7 +154,7 @@ public class GooglePlayGame : MonoBehaviour {
                 Social.ShowAchievementsUI();
             }
             else {
-                DataUtil.SetGoogleLogin(0); ;
+                DataUtil.SetGoogleLogin(0);
                 Debug.Log("Login fail");
             }
         });
@@ -199,8 +199,6 @@ public class GooglePlayGame : MonoBehaviour {
     public void SaveButton() {
         // slot0.Data 가 진행상태를 가지고있다
         slot0.Data = SaveDataInit();
-
-        int fileStartIndex = slot0.Data.IndexOf("_");
 
         // Set before the picker opens, because SavedGameSelected and SavedGameOpened both branch
         // on it. The save picker lists up to 100 slots and allows creating and deleting them.
@@ -290,7 +288,6 @@ public class GooglePlayGame : MonoBehaviour {
         DataUtil.SetAds(int.Parse(fields[2]));
 
       string[] eachchar =  fields[3].Split('|');
-        string allCharacter = string.Empty;
         for (int i = 1; i <= DataUtil.CharactorCount; i++) {
 
             // A character is unlocked only when its entry is exactly "True"; any other text locks
