@@ -337,11 +337,11 @@ public class GameManager : MonoBehaviour {
         }
 	}
 
-    private void SaveGold(GameObject groudObj)
+    private void SaveGold(GameObject groundObj)
     {
-        if (groudObj.GetComponent<GroundManager>().isGold)
+        if (groundObj.GetComponent<GroundManager>().isGold)
         {
-            GameObject gold = groudObj.GetComponent<GroundManager>().gold;
+            GameObject gold = groundObj.GetComponent<GroundManager>().gold;
             TweenScale ts = gold.GetComponent("TweenScale") as TweenScale;
             ts.from = new Vector3(1, 1, 1);
             ts.to = new Vector3(0, 0, 0);
@@ -616,7 +616,7 @@ public class GameManager : MonoBehaviour {
         else if(JumpType == Constants.JumpLight)
         {
 
-            GameObject groudObj = (GameObject)groundArrayList[currentCharactorIndex];
+            GameObject groundObj = (GameObject)groundArrayList[currentCharactorIndex];
 
            
             if(isItem)
@@ -629,12 +629,12 @@ public class GameManager : MonoBehaviour {
             }
            
 
-            SaveGold(groudObj);
-            Light(groudObj);
+            SaveGold(groundObj);
+            Light(groundObj);
 
             // If the boost ends with the runner on a gap, one more hop follows so the run doesn't
             // end under it.
-            if(!groudObj.GetComponent<MeshRenderer>().enabled && lightCount == 0)
+            if(!groundObj.GetComponent<MeshRenderer>().enabled && lightCount == 0)
             {
                 StartCoroutine(OneMoreJump(Constants.JumpLight));
             }
@@ -649,18 +649,18 @@ public class GameManager : MonoBehaviour {
 
         StartCoroutine(GroundMove(Constants.JumpNormal));
 
-        GameObject groudObj = (GameObject)groundArrayList[currentCharactorIndex];
+        GameObject groundObj = (GameObject)groundArrayList[currentCharactorIndex];
 		
-        SaveGold(groudObj);
-        Light(groudObj);
+        SaveGold(groundObj);
+        Light(groundObj);
 	}
 	
-	private void Light(GameObject groudObj)
+	private void Light(GameObject groundObj)
     {
-        if (groudObj.GetComponent<GroundManager>().isLight)
+        if (groundObj.GetComponent<GroundManager>().isLight)
         {
 	
-			GameObject light = groudObj.GetComponent<GroundManager>().light;
+			GameObject light = groundObj.GetComponent<GroundManager>().light;
             TweenScale ts = light.GetComponent("TweenScale") as TweenScale;
             ts.from = new Vector3(1, 1, 1);
             ts.to = new Vector3(0, 0, 0);
